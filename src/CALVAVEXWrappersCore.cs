@@ -1,6 +1,8 @@
 /// This class is responsible for initialising CALVAVEX services (We need a GameObject in the scene for instantiation)
 using UnityEngine;
 
+public enum LogLevel { None, Errors, ErrorsAndInitialisation, Warnings, All }
+
 public class CALVAVEXWrappersCore : MonoBehaviour
 {
 	public static LogLevel LogLevel = LogLevel.ErrorsAndInitialisation;

@@ -102,7 +102,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		{
 			// When the instance cannot be created, checkAds is cleared so the config download is
 			// skipped.
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Instantiation failed");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Instantiation failed");
 			IsInitialised = false;
 			
 			checkAds = false;
@@ -144,7 +144,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	public static void ShowBanner()
 	{	
 		if (!CanShowAds) {
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Ads disabled");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Ads disabled");
 		return;} // Don't do anything if we're not enabled 
 		
 		// If we have no banner, create one
@@ -162,7 +162,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// Hiding checks only that a banner exists, not CanShowAds.
 		if (Instance.bannerID == -1)
 		{
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Cannot Hide banner. Banner does not exist");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Cannot Hide banner. Banner does not exist");
 			return;
 		}
 
@@ -182,7 +182,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	{
 		// If Disabled, do nothing
 		if (!CanShowAds) {
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Ads disabled");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Ads disabled");
 			if(cachingCompleted != null) cachingCompleted(false);
 			return;
 		}
@@ -190,7 +190,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// If this was already cached, nothing to do
 		if (Instance.L_IsInterstitialCached())
 		{
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Cache interstitial - Already Cached");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Cache interstitial - Already Cached");
 			if(cachingCompleted != null) cachingCompleted(true);
 			return;
 		}
@@ -221,7 +221,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	{
 		// If Disabled, do nothing
 		if (!CanShowAds) {
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Ads disabled");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Ads disabled");
 		if (interstitialResults != null) interstitialResults(false);
 		return;} 
 
@@ -238,7 +238,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 				// through. The counter is then reset to 0.
 				if (ShowInterstitialFrequencyCounter <= ShowInterstitialFrequency)
 				{
-					if (CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Wrong frequency");
+					if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Wrong frequency");
 					if (interstitialResults != null) interstitialResults(false);
 					return;
 				}
@@ -249,7 +249,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 				// DateTime.MinValue, so the first compliant call passes this check.
 				if ((DateTime.UtcNow - lastInterstitialTime).TotalMinutes < ShowInterstitialTimeLimit)
 				{
-					if (CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Time since last interstitial too short");
+					if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Time since last interstitial too short");
 					if (interstitialResults != null) interstitialResults(false);
 					return;
 				}
@@ -262,7 +262,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 				{
 					if (lastScore < ShowInterstitialScoreLimit)
 					{
-						if (CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Score too low");
+						if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitials not ready to be shown - Score too low");
 						if (interstitialResults != null) interstitialResults(false);
 						return;
 					}
@@ -301,13 +301,13 @@ public class CALVAVEX_Ads : MonoBehaviour
 	{
 		// If not connected, do nothing
 		if (!IsInitialised || !IsConnected) {
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Ads not connected");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Ads not connected");
 			if(cachingCompleted != null) cachingCompleted(false);
 			return;}
 		
 		// If this was already cached, nothing to do
 		if (IsRewardVideoCached()) {
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Cache Reward Video - Already Cached");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Cache Reward Video - Already Cached");
 			if(cachingCompleted != null) cachingCompleted(true);
 			return;
 		}
@@ -347,7 +347,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	{
 		// If not connected, do nothing
 		if (!IsInitialised || !IsConnected) {
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Ads not connected");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Ads not connected");
 			if(rewardClosed != null) rewardClosed(false);
 			return;}
 		
@@ -356,7 +356,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 			// If not past the rewarded video colldown, hook out
 			if (IsPastRewardVideoColldown() == false)
 			{
-				if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward cooldown not finished. Please wait " + Mathf.RoundToInt((float)(rewardVideoCooldownTime - (DateTime.UtcNow - lastRewardTime).TotalMinutes)) + " minutes");
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward cooldown not finished. Please wait " + Mathf.RoundToInt((float)(rewardVideoCooldownTime - (DateTime.UtcNow - lastRewardTime).TotalMinutes)) + " minutes");
 				if(rewardClosed != null) rewardClosed(false);
 				return;
 			} 
@@ -386,7 +386,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// Zero providers gives -1, which the provider key getters turn into an empty key.
 		if (providers.Length == 0)
 		{
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Cannot get next ad provider - No Providers Defined.");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Cannot get next ad provider - No Providers Defined.");
 			currentProvider = -1;
 			return;
 		}
@@ -455,7 +455,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// Handles No Plugins
 		interstitialProviders = new KeyValuePair<string, int>[] { };
 		rewardVideoProviders = new KeyValuePair<string, int>[] { };
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Initialised - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Initialised - No Plugin");
 	}
 
 	// Will have something overridden 
@@ -469,56 +469,56 @@ public class CALVAVEX_Ads : MonoBehaviour
 	/// </summary>
 	protected virtual void L_CreateBanner()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Create Banner - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Create Banner - No Plugin");
 	}
 
 	protected virtual void L_ShowBanner()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Show Banner - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Show Banner - No Plugin");
 	}
 	
 	protected virtual void L_HideBanner()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Hide Banner - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Hide Banner - No Plugin");
 	}
 	
 	protected virtual void L_DestroyBanner()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Destroy Banner - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Destroy Banner - No Plugin");
 	}
 	
 	protected virtual void L_CacheInterstitial()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Cache Interstitial - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Cache Interstitial - No Plugin");
 	}
 	
 	protected virtual bool L_IsInterstitialCached()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Is Interstitial Cached? - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Is Interstitial Cached? - No Plugin");
 		return false;
 	}
 	
 	protected virtual void L_ShowInterstitial()
 	{
 		// Cant use abstract method as some platforms are unlikely to have interstitial ads on them (switch etc). These need a stub in MonoBehaviour
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Show Interstitial - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Show Interstitial - No Plugin");
 	}
 
 	protected virtual void L_CacheRewardVideo()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Cache Reward Video - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Cache Reward Video - No Plugin");
 	}
 	
 	protected virtual bool L_IsRewardVideoCached()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Is Reward Video Cached? - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Is Reward Video Cached? - No Plugin");
 		return false;
 	}
 	
 	protected virtual void L_ShowRewardVideo()
 	{
 		// Cant use abstract method as some platforms are unlikely to have reward ads on them (switch etc). These need a stub in MonoBehaviour
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Show Reward Video - No Plugin");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Show Reward Video - No Plugin");
 	}
 
 	/// <summary>
@@ -528,27 +528,27 @@ public class CALVAVEX_Ads : MonoBehaviour
 
 	protected void C_ConnectionSucceded()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Connection Succeded");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Connection Succeded");
 		IsConnected = true;
 		if (onConnected != null) onConnected(true);
 	}
 	
 	protected void C_ConnectionFailed (string error)
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Connection Failed - "+ error);
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Connection Failed - "+ error);
 		IsConnected = false;
 		if (onConnected != null) onConnected(false);
 	}
 
 	protected void C_InterstitialOpened()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitial Opened");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Opened");
 		if (onInterstitialOpened != null) onInterstitialOpened();
 	}
 	
 	protected void C_InterstitialCached()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitial Cached");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Cached");
 		cachingInterstitials = false;
 		if(onInterstitialCached != null) onInterstitialCached(true);
 	}
@@ -567,11 +567,11 @@ public class CALVAVEX_Ads : MonoBehaviour
 			// invoked.
 			if (currentInterstitialAdProvider == originalProvider)
 			{ // Again not ideal, but waterfall is optional
-				if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
 			}
 			else
 			{
-				if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[originalProvider].Key +") - "+ error +"\nWaterfall attempt: "+ interstitialWaterfallAttempts + ". New Provider: "+interstitialProviders[currentInterstitialAdProvider].Key);
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[originalProvider].Key +") - "+ error +"\nWaterfall attempt: "+ interstitialWaterfallAttempts + ". New Provider: "+interstitialProviders[currentInterstitialAdProvider].Key);
 				L_CacheInterstitial(); // call the plugin again
 			}
 		}
@@ -579,7 +579,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		{
 			// This is the final failure, so the caller is told false once and caching is marked as
 			// stopped.
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[currentInterstitialAdProvider].Key +") - "+ error +"\nAborting interstitial caching");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[currentInterstitialAdProvider].Key +") - "+ error +"\nAborting interstitial caching");
 			cachingInterstitials = false; // Abort
 			
 			if(onInterstitialCached != null) onInterstitialCached(false);
@@ -591,7 +591,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	
 	protected void C_InterstitialClosed()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitial Closed");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Closed");
 		// Closing reports false and pressing reports true, both through the same close callback.
 		// Either one starts the next cache when auto caching is on.
 		if(onInterstitialClosed != null) onInterstitialClosed(false);
@@ -600,14 +600,14 @@ public class CALVAVEX_Ads : MonoBehaviour
 	
 	protected void C_InterstitialPressed()
 	{	
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitial Pressed (YAY!)");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Pressed (YAY!)");
 		if(onInterstitialClosed != null) onInterstitialClosed(true);
 		if (showAds && autoCacheInterstitials) CacheInterstitial();
 	}
 
 	protected void C_RewardVideoCached()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward Video Cached");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Video Cached");
 		cachingRewardVideos = false;
 		if(onRewardVideoCached != null) onRewardVideoCached(true);
 	}
@@ -625,17 +625,17 @@ public class CALVAVEX_Ads : MonoBehaviour
 			// without calling onRewardVideoCached.
 			if (currentRewardVideoProvider == originalProvider)
 			{ // Again not ideal, but waterfall is optional
-				if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
 			}
 			else
 			{
-				if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[originalProvider].Key +") - "+ error +"\nWaterfall attempt: "+ rewardVideoWaterfallAttempts + ". New Provider: "+rewardVideoProviders[currentRewardVideoProvider].Key);
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[originalProvider].Key +") - "+ error +"\nWaterfall attempt: "+ rewardVideoWaterfallAttempts + ". New Provider: "+rewardVideoProviders[currentRewardVideoProvider].Key);
 				L_CacheRewardVideo(); // call the plugin again
 			}
 		}
 		else 
 		{
-			if(CALVAVEXWrappersCore.LogLevel >= LogType.Assert) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[currentRewardVideoProvider].Key +") - "+ error +"\nAborting reward video caching");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[currentRewardVideoProvider].Key +") - "+ error +"\nAborting reward video caching");
 			cachingRewardVideos = false; // Abort
 			
 			if(onRewardVideoCached != null) onRewardVideoCached(false);
@@ -647,20 +647,20 @@ public class CALVAVEX_Ads : MonoBehaviour
 	
 	protected void C_RewardVideoCompleted()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward Video Completed (YAY!)");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Video Completed (YAY!)");
 		if(onRewardVideoCompleted != null) onRewardVideoCompleted();
 	}
 	
 	protected void C_RewardVideoPressed()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward Video Pressed");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Video Pressed");
 		// A press reports true through the close callback, and a normal close reports false.
 		if(onRewardVideoClosed != null) onRewardVideoClosed(true);
 	}
 	
 	protected void C_RewardVideoClosed()
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward Video Closed");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Video Closed");
 		if(onRewardVideoClosed != null) onRewardVideoClosed(false);
 	}
 	
@@ -671,7 +671,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 	/// <returns></returns>
 	IEnumerator CheckAdConfigServer(string url)
 	{
-		if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Checking Config Server");
+		if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Checking Config Server");
 
 		WWW www = new WWW(url);
 		yield return www;
@@ -728,7 +728,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 						{
 							interstitialProviders[p] = new KeyValuePair<string, int>(split[0], Int32.Parse(split[1]));
 							
-							if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Interstitial Provider found - " + interstitialProviders[p].Key +" = " + interstitialProviders[p].Value);
+							if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Provider found - " + interstitialProviders[p].Key +" = " + interstitialProviders[p].Value);
 						}
 					}
 				}
@@ -746,7 +746,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 						{
 							rewardVideoProviders[p] = new KeyValuePair<string, int>(split[0], Int32.Parse(split[1]));
 							
-							if(CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Reward Provider found - " + rewardVideoProviders[p].Key +" = " + rewardVideoProviders[p].Value);
+							if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Provider found - " + rewardVideoProviders[p].Key +" = " + rewardVideoProviders[p].Value);
 						}
 					}
 				}
@@ -759,7 +759,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 
 		}
 
-		if (CALVAVEXWrappersCore.LogLevel >= LogType.Log) Debug.Log("CALVAVEX Ads: Config Server Checked Successfully");
+		if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Config Server Checked Successfully");
 		if (showAds) 
 		{
 			CALVAVEX_CrossPromotion.CreateCrossPromotion(bannerURL, linkURL);

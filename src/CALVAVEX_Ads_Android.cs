@@ -70,7 +70,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 		// not used in this class.
 		InMobiAndroid.init(inMobiRewardID, null);
 		
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log("CALVAVEX Ads: Initialised - Android");
 	}
 	
@@ -102,7 +102,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 	protected override void L_CreateBanner()
 	{
 		AdMobAndroidAd adType = AdMobAndroidAd.phone320x50;
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX Ads: Creating banner - AdMob - " + System.Enum.GetName(typeof(AdMobAndroidAd), adType));
 		AdMobAndroid.createBanner(adMobBannerID, 
 				adType, 
@@ -115,21 +115,21 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 	{
 		// Passing false shows the banner; passing true hides it.
 		AdMobAndroid.hideBanner(false);
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX Ads: Showing Banner");
 	}
 	
 	protected override void L_HideBanner()
 	{
 		AdMobAndroid.hideBanner(true);
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX Ads: Hiding Banner");
 	}
 	
 	protected override void L_DestroyBanner()
 	{
 		AdMobAndroid.destroyBanner();
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX Ads: Destroying Banner");
 		bannerID = -1;
 	}
@@ -139,7 +139,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 		if (GetCurrentInterstitialProvider == "admob")
 		{
 			AdMobAndroid.requestInterstital(adMobInterstitialID);
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Caching Interstitial - AdMob");
 		}
 		else if (GetCurrentInterstitialProvider == "chartboost")
@@ -147,7 +147,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 			// Chartboost calls all use the "Default" location, so caching, checking and showing
 			// must keep the same name.
 			ChartboostAndroid.cacheInterstitial("Default");
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Caching Interstitial - Chartboost");
 		}
 		
@@ -172,13 +172,13 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 		if (GetCurrentInterstitialProvider == "admob")
 		{
 			AdMobAndroid.displayInterstital();
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Showing Interstitial - AdMob");
 		}
 		else if (GetCurrentInterstitialProvider == "chartboost")
 		{
 			ChartboostAndroid.showInterstitial("Default");
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Showing Interstitial - Chartboost");
 		}
 	}
@@ -188,13 +188,13 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 		if (GetCurrentRewardVideoProvider == "chartboost")
 		{
 			ChartboostAndroid.cacheRewardedVideo("Default");
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Caching Reward Video - Chartboost");
 		}
 		else if (GetCurrentRewardVideoProvider == "inmobi")
 		{
 			InMobiAndroid.loadInterstitial(inMobiRewardID);
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Caching Reward Video - InMobi");
 		}
 	}
@@ -219,13 +219,13 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 		if (GetCurrentRewardVideoProvider == "chartboost")
 		{
 			ChartboostAndroid.showRewardedVideo("Default");
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Showing Reward Video - Chartboost");
 		}
 		else if (GetCurrentRewardVideoProvider == "inmobi")
 		{
 			InMobiAndroid.showInterstitial();
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Ads: Showing Reward Video - InMobi");
 		}
 	}

@@ -42,7 +42,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 	#region Public Fields
 
 	[HideInInspector]
-	public static bool IsBannerOpen = true;
+	public static bool IsBannerOpen = false;
 	
 	//Set this to the number of hours you want to have elapse between cross promotion banners
 	public static float hoursBetweenCrossPromoBanners = 24;
@@ -132,14 +132,14 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 						{
 							if (Mathf.Abs(projectedPos.y - crossButton.position.y) < 0.1f)
 							{
-								if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+								if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 									Debug.Log("CALVAVEX Cross Promotion: Closed without openning link.");
 								CloseBanner();
 								return;
 							}
 						}
 						
-						if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+						if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 							Debug.Log("CALVAVEX Cross Promotion: Opened link to cross promotion\n" + linkURL);
 						GoToLink();
 						CloseBanner();
@@ -205,14 +205,14 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		if (PlayerPrefs.GetInt("CrossPromoTimeFirst", 0) == 0)
 		{
 			PlayerPrefs.SetInt("CrossPromoTimeFirst", 1);
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Cross Promotion: Aborted early - First time app started (We won't bother players until second attempt)");
 			return;
 		}
 		
 		if (!IsPastCooldown(out tempCooldownRemaining))
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Cross Promotion: Aborted early - Cooldown remaining: " + tempCooldownRemaining);
 			// Closing here also stores a new view time, so each aborted attempt starts the
 			// cooldown again.
@@ -222,7 +222,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		
 		if (string.IsNullOrEmpty(bannerURL) || string.IsNullOrEmpty(linkURL))
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Cross Promotion: Aborted early - Image URL or link URL empty");
 			return;
 		}
@@ -246,7 +246,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 
 		if (!string.IsNullOrEmpty(imageWWW.error))
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log("CALVAVEX Cross Promotion: Closed - Could not get cross promo image\n" + bannerURL + "\nError: " + imageWWW.error);
 			CloseBanner ();
 			yield break;
@@ -254,7 +254,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		//Ensures that the image was loaded
 		if (imageWWW.texture == null)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log("CALVAVEX Cross Promotion: Closed - Cross promo image corrupted or misssing\n" + bannerURL);
 			CloseBanner ();
 			yield break;
@@ -284,7 +284,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		tickButton.localPosition = new Vector3(displayQuad.localScale.x * 0.5f - 0.05f, -displayQuad.localScale.y * 0.5f + 0.05f, -1);
 		crossButton.localPosition = new Vector3(-displayQuad.localScale.x * 0.5f + 0.05f, -displayQuad.localScale.y * 0.5f + 0.05f, -1);
 
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log ("CALVAVEX Cross Promotion: Opened successfully");
 		Instance.OpenBanner();
 	}
@@ -347,7 +347,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		if (Instance == null)
 			return;
 		
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX Cross Promotion: Cross promotion aborted");
 		
 		// Stopping the coroutines first keeps a pending download from opening the banner after the

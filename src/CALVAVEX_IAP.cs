@@ -64,7 +64,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 		
 		if (Instance == null)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log("CALVAVEX IAP: Instantiation failed");
 			if (connectionResults != null)
 				connectionResults(false);
@@ -74,24 +74,24 @@ public class CALVAVEX_IAP : MonoBehaviour
 		
 		if (productSKUs == null || productSKUs.Length == 0)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Errors)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Errors)
 				Debug.Log("CALVAVEX IAP: Initialisation Warning - Product SKUs have not been defined.\nWill not be able to make purchases");
 		}
 		else
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log ("CALVAVEX IAP: Initialisation - " + productSKUs.Length + " product SKUs defined");
 			for (int i = 0; i < productSKUs.Length; i++)
 			{
 				// A duplicate SKU is skipped, since Dictionary.Add would throw on the second add.
 				if (purchases.ContainsKey(productSKUs[i]))
 				{
-					if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Errors)
+					if (CALVAVEXWrappersCore.LogLevel > LogLevel.Errors)
 						Debug.Log ("CALVAVEX IAP: Initialisation Warning - A product SKU has been referenced more than once\nThe duplicate will be ignored");
 					continue;
 				}
 				
-				if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+				if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 					Debug.Log ("CALVAVEX IAP: Initialisation - Product SKU added: " + productSKUs[i]);
 				purchases.Add(productSKUs[i], false);
 			}
@@ -126,12 +126,12 @@ public class CALVAVEX_IAP : MonoBehaviour
 		// This throws if Init has not run, because purchases is still null.
 		if (purchases.ContainsKey(sku))
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log ("CALVAVEX IAP: Is Product Purchased - Product '" + sku + ": " + (purchases[sku] ? "Yes":"No"));
 			return purchases[sku];
 		}
 	
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log ("CALVAVEX IAP: Is Product Purchased Error - Product '" + sku + "' not found");
 		return false;
 	}
@@ -140,7 +140,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	{
 		if (!IsConnected)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log ("CALVAVEX IAP: Purchase Product - No Connection");
 			if (purchaseResults != null)
 				purchaseResults(false);
@@ -156,7 +156,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	{
 		if (!IsConnected)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log ("CALVAVEX IAP: Consume Product - No Connection");
 			if (consumeResults != null)
 				consumeResults(false);
@@ -170,7 +170,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	{
 		if (!IsConnected)
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log ("CALVAVEX IAP: Restore Purchases - No Connection");
 			if (restorePurchasesResults != null)
 				restorePurchasesResults (false);
@@ -190,7 +190,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_ConnectionSuccessful()
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log ("CALVAVEX IAP: Connection Successful");
 		IsConnected = true;
 		if (onConnectionResult != null)
@@ -199,7 +199,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_ConnectionFailed(string error)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log ("CALVAVEX IAP: Connection Failed - " + error);
 		IsConnected = false;
 		if (onConnectionResult != null)
@@ -211,7 +211,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 		// Only SKUs given to Init are recorded; any other SKU is reported as a failed purchase.
 		if (purchases.ContainsKey(sku))
 		{
-			if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX IAP: Purchase Successful - " + sku);
 			purchases[sku] = true;
 		}
@@ -226,7 +226,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_PurchaseFailed(string error)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log ("CALVAVEX IAP: Purchase Failed - " + error); 
 		if (onPurchaseResult != null)
 			onPurchaseResult(false);
@@ -237,7 +237,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	/// </summary>
 	protected void C_ConsumeSuccessful(string sku)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX IAP: Consume Successful - " + sku);
 		if (onConsumeResult != null)
 			onConsumeResult(true);
@@ -245,7 +245,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_ConsumeFailed(string error)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log("CALVAVEX IAP: Consume Failed - " + error);
 		if (onConsumeResult != null)
 			onConsumeResult(false);
@@ -253,7 +253,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_RestorePurchasesSuccessful()
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX IAP: Restore Purchases Successful");
 		if (onRestorePurchasesResult != null)
 			onRestorePurchasesResult(true);
@@ -261,7 +261,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected void C_RestorePurchasesFailed(string error)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log("CALVAVEX IAP: Restore Purchases Failed - " + error);
 		if (onRestorePurchasesResult != null)
 			onRestorePurchasesResult(false);
@@ -276,7 +276,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	/// </summary>
 	protected virtual void L_Initialise(string ID)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.None)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 			Debug.Log ("CALVAVEX IAP: Initialised - No Plugin");
 	}
 	
@@ -284,19 +284,19 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	protected virtual void L_PurchaseProduct(string productSKU)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX IAP: Purchase Product - No Plugin");
 	}
 	
 	protected virtual void L_ConsumeProduct(string productSKU)
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX IAP: Consume Product - No Plugin");
 	}
 	
 	protected virtual void L_RestorePurchases()
 	{
-		if (CALVAVEXWrappersCore.LogLevel > CALVAVEXWrappersCore.LogLevels.Warnings)
+		if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 			Debug.Log("CALVAVEX IAP: Restore purchases - No Plugin");
 	}
 	

@@ -477,6 +477,7 @@ public class GuiStateBase : IGuiStates {
 		} else {
 			lbl.overflowMethod = UILabel.Overflow.ShrinkContent;
 		}
+		NGUITools.AddWidgetCollider(goItem);
 		return lbl;
 	}
 	public UIButton AddButton(string spriteId, Vector2 pos, UIEventListener.VoidDelegate OnClick) {
@@ -543,7 +544,7 @@ public class GuiStateBase : IGuiStates {
 		return sprBkg.gameObject;
 	}
 	
-	public void ArrangeHorizontal(float y, GameObject[] goTargets) {
+	public void ArrangeHorizontal(float y, params GameObject[] goTargets) {
 		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 		float len = goTargets.Length;
 		float space = screenSize.x / len;
