@@ -19,14 +19,23 @@ public static class Game
 
 	public static string NewDataFolder() { return Path.Combine(Path.GetTempPath(), "menus-tests", Guid.NewGuid().ToString("N")); }
 
-	// Starts the program (again, on the same data when given) and runs its first second.
-	public static string Start(string dataPath = null)
+	// An empty world with fresh statics, as a new process before anything runs.
+	public static string Reset(string dataPath = null)
 	{
 		FreshStatics();
 		dataPath = dataPath ?? NewDataFolder();
 		logs.Clear();
-		HostPlayer.Start(dataPath);
+		Host.Reset(dataPath);
 		CALVAVEXWrappersCore.LogLevel = LogLevel.All;
+		return dataPath;
+	}
+
+	// Starts the program as the example does (again, on the same data when given) and runs its
+	// first second.
+	public static string Start(string dataPath = null)
+	{
+		dataPath = Reset(dataPath);
+		HostPlayer.Start(dataPath);
 		Host.Run(1);
 		return dataPath;
 	}
