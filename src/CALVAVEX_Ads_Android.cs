@@ -28,11 +28,12 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 	protected override void L_Initialise(params string[] pluginIDs)
 	{
 		// Exactly seven IDs are required in a fixed order; on any other count nothing is stored,
-		// no provider lists are set and no SDK is started.
+		// the provider lists are left empty and no SDK is started.
 		if (pluginIDs.Length != 7)
 		{
 			Debug.Log("CALVAVEX Ads: Android Plugins Not Initialised\n" +
 				"Requires 7 parameters; adMobBannerID, adMobInterstitialID, chartboostID, chartboostSignature,inMobi banner ID, inMobi interstitial and inMobi reward ID");
+			base.L_Initialise(pluginIDs); // No providers, as with no plugin
 			return;
 		}
 			

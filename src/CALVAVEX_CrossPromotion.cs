@@ -335,7 +335,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 				Destroy(Instance.bannerTexture);
 			}
 			
-			Instance.gameObject.SetActive(false);
+			// The object stays active, so that it still hears the focus coming back.
 			Instance.Container.SetActive(false);
 			if (CrossPromotionPanelActive != null)
 				CrossPromotionPanelActive(false);
