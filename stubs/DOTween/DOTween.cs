@@ -43,7 +43,6 @@ namespace DG.Tweening
 
 		// A tween plays from its start, delay included, until it completes or is killed.
 		public bool IsPlaying() { return active; }
-		public bool IsActive() { return active; }
 
 		void Apply(float t)
 		{

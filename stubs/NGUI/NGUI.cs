@@ -21,7 +21,6 @@ public static class NGUIText
 
 public class UIRoot : MonoBehaviour
 {
-	public int manualWidth = 720;
 	public int manualHeight = 1280;
 	public int activeHeight { get { return manualHeight; } }
 }
@@ -29,7 +28,6 @@ public class UIRoot : MonoBehaviour
 public class UIPanel : MonoBehaviour
 {
 	public float alpha = 1;
-	public int depth;
 	public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
 	// Centre x, centre y, width, height, in the panel's own units.
 	public Vector4 baseClipRegion;
@@ -152,8 +150,6 @@ public class UIButtonColor : MonoBehaviour
 	bool mInitDone;
 	Color mDefaultColor;
 
-	public State state { get { return mState; } }
-
 	protected UIWidget targetWidget { get { return (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>(); } }
 
 	// Taken from the widget the first time it is needed, as NGUI does.
@@ -196,7 +192,6 @@ public class UIButton : UIButtonColor { }
 
 public class UIButtonScale : MonoBehaviour
 {
-	public Transform tweenTarget;
 	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
 	public float duration = 0.2f;
@@ -304,8 +299,6 @@ public class UICenterOnChild : MonoBehaviour
 	public float springStrength = 8;
 	public float nextPageThreshold = 0;
 
-	public GameObject centeredObject { get; private set; }
-
 	// Centres the child nearest to the middle of the clip region.
 	public void Recenter()
 	{
@@ -327,7 +320,6 @@ public class UICenterOnChild : MonoBehaviour
 		if (view.movement == UIScrollView.Movement.Horizontal) offset.y = 0;
 		if (view.movement == UIScrollView.Movement.Vertical) offset.x = 0;
 		view.MoveRelative(-offset);
-		centeredObject = target.gameObject;
 	}
 }
 
