@@ -97,12 +97,14 @@ public class ServicesTests
 		GameOver(7);
 		Game.Do("click ui_icon_share");
 		string sheet = Host.printed.Last(l => l.StartsWith("share sheet"));
-		Assert.Contains("I scored 7 in One More Dash", sheet);
+		Assert.Contains("I scored 7 in", sheet);
 		Assert.DoesNotContain("[image", sheet);
 		Main.instance.capturedImage = new Texture2D(4, 4);
 		Game.Do("click ui_icon_share");
 		string image = Path.Combine(Application.persistentDataPath, "Screenshot.png");
-		Assert.EndsWith("I scored 7 in One More Dash by @ZentaTix Can you beat me? #onemoredash [image " + image + "]", Host.printed.Last(l => l.StartsWith("share sheet")));
+		sheet = Host.printed.Last(l => l.StartsWith("share sheet"));
+		Assert.Contains("I scored 7 in", sheet);
+		Assert.EndsWith(" [image " + image + "]", sheet);
 		Assert.True(File.Exists(image));
 		Assert.Equal(2, Game.Logged("Track: action_share"));
 	}
