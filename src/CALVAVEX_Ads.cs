@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CALVAVEX_Ads : MonoBehaviour
 {
@@ -80,13 +81,14 @@ public class CALVAVEX_Ads : MonoBehaviour
 	{
 		showAds = true;
 		IsConnected = false; // Being explicit
-		// The stored value is the text of a UtcNow time written by ShowRewardVideo. An empty
-		// string means no reward has been shown yet.
+		// The stored value is the text of a UtcNow time written by ShowRewardVideo in the invariant
+		// culture. An empty string means no reward has been shown yet, and so does a text that does
+		// not read as a time (TryParse then gives DateTime.MinValue).
 		string lastRewardTimeString = PlayerPrefs.GetString("CALVAVEX_Ads_lastrewardtime",string.Empty); // Use Playerprefs to get it even if we die and restart
 		if (lastRewardTimeString == string.Empty) 
 			lastRewardTime = DateTime.MinValue; // Hack - See http://stackoverflow.com/questions/3612977/what-is-the-earliest-possible-value-for-datetime-in-net
 		else 
-			lastRewardTime = DateTime.Parse(lastRewardTimeString);
+			DateTime.TryParse(lastRewardTimeString, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out lastRewardTime);
 		
 		// Only the Android component is created here. Every L_ method then runs that subclass's
 		// overrides.
@@ -101,11 +103,12 @@ public class CALVAVEX_Ads : MonoBehaviour
 		if (Instance == null)
 		{
 			// When the instance cannot be created, checkAds is cleared so the config download is
-			// skipped.
+			// skipped, and the caller is told the connection failed.
 			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Instantiation failed");
 			IsInitialised = false;
 			
 			checkAds = false;
+			if (connectionResults != null) connectionResults(false);
 		}
 		else
 		{
@@ -128,7 +131,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 			Instance.StartCoroutine(Instance.CheckAdConfigServer(serverUrl));
 			CALVAVEX_CrossPromotion.InitCrossPromotion(); // Should be the first time it is called
 		}
-		else
+		else if (Instance != null)
 		{
 			// This path reports success synchronously, before Init returns, and never sets
 			// IsInitialised.
@@ -377,7 +380,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 
 		// We've shown a reward video so start the cooldown and save to prefs
 		lastRewardTime = DateTime.UtcNow;
-		PlayerPrefs.SetString("CALVAVEX_Ads_lastrewardtime",lastRewardTime.ToString());
+		PlayerPrefs.SetString("CALVAVEX_Ads_lastrewardtime",lastRewardTime.ToString("o", CultureInfo.InvariantCulture));
 	}
 
 	// Probably virtualize these for the other plugins to inherit eventually, but not yet as we have no experience of implementing these
@@ -563,11 +566,13 @@ public class CALVAVEX_Ads : MonoBehaviour
 			GetNextSequentialAdProvider(interstitialProviders, ref currentInterstitialAdProvider);
 			
 			// The sequential search comes back to the same index when no other provider has a
-			// positive weight. No further cache call is made here, and onInterstitialCached is not
-			// invoked.
+			// positive weight. No further cache call is made here: caching stops and the caller is
+			// told false.
 			if (currentInterstitialAdProvider == originalProvider)
 			{ // Again not ideal, but waterfall is optional
-				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ GetCurrentInterstitialProvider +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				cachingInterstitials = false; // Abort
+				if(onInterstitialCached != null) onInterstitialCached(false);
 			}
 			else
 			{
@@ -579,7 +584,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		{
 			// This is the final failure, so the caller is told false once and caching is marked as
 			// stopped.
-			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ interstitialProviders[currentInterstitialAdProvider].Key +") - "+ error +"\nAborting interstitial caching");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Interstitial Cache Failed ("+ GetCurrentInterstitialProvider +") - "+ error +"\nAborting interstitial caching");
 			cachingInterstitials = false; // Abort
 			
 			if(onInterstitialCached != null) onInterstitialCached(false);
@@ -622,10 +627,12 @@ public class CALVAVEX_Ads : MonoBehaviour
 			GetNextSequentialAdProvider(rewardVideoProviders, ref currentRewardVideoProvider);
 			
 			// When only the original provider has a positive weight, the cache attempt stops here
-			// without calling onRewardVideoCached.
+			// and onRewardVideoCached is told false.
 			if (currentRewardVideoProvider == originalProvider)
 			{ // Again not ideal, but waterfall is optional
-				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[originalProvider].Key +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ GetCurrentRewardVideoProvider +") - "+ error +"\nWaterfall returned to original provider. Aborting");
+				cachingRewardVideos = false; // Abort
+				if(onRewardVideoCached != null) onRewardVideoCached(false);
 			}
 			else
 			{
@@ -635,7 +642,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		}
 		else 
 		{
-			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ rewardVideoProviders[currentRewardVideoProvider].Key +") - "+ error +"\nAborting reward video caching");
+			if(CALVAVEXWrappersCore.LogLevel >= LogLevel.ErrorsAndInitialisation) Debug.Log("CALVAVEX Ads: Reward Video Cache Failed ("+ GetCurrentRewardVideoProvider +") - "+ error +"\nAborting reward video caching");
 			cachingRewardVideos = false; // Abort
 			
 			if(onRewardVideoCached != null) onRewardVideoCached(false);
@@ -687,6 +694,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// Translate this from the file - Should be pretty flexible
 
 		result = result.Replace(" ", string.Empty);
+		result = result.Replace("\r", string.Empty); // Lines may end in CRLF
 		result = result.Replace("\"", string.Empty);
 		string[] results = result.Split(new char[] {'\n'});
 
@@ -703,16 +711,17 @@ public class CALVAVEX_Ads : MonoBehaviour
 			// The split is at the first colon only, so values such as links can contain further
 			// colons.
 			split = results[i].Split(splitter,2);
+			if (split.Length < 2) continue; // A line without a colon has no value
 			// Only the key is lowercased. Boolean values are lowercased separately, and numeric
-			// values must parse as they are.
+			// values are read in the invariant culture; one that does not read keeps the value it had.
 			split[0] = split[0].ToLower();
 			if (split[0] == "showads") showAds = (split[1].ToLower() == "true");
 			else if (split[0] == "waterfall") AttemptWaterfallOnAds = (split[1].ToLower() == "true"); // Not relevant IF we are using default frequency, but that's not up to us.
-			else if (split[0] == "adfrequency") ShowInterstitialFrequency = Int32.Parse(split[1]);
-			else if (split[0] == "mintimebetweenads") ShowInterstitialTimeLimit = float.Parse(split[1]);		
-			else if (split[0] == "minplayerscore") ShowInterstitialScoreLimit = float.Parse(split[1]);
-			else if (split[0] == "rewardvideocooldown") rewardVideoCooldownTime = float.Parse(split[1]);
-			else if (split[0] == "crosspromocooldown") CALVAVEX_CrossPromotion.hoursBetweenCrossPromoBanners = float.Parse(split[1]);
+			else if (split[0] == "adfrequency") ShowInterstitialFrequency = ReadNumber(split[1], ShowInterstitialFrequency);
+			else if (split[0] == "mintimebetweenads") ShowInterstitialTimeLimit = ReadNumber(split[1], ShowInterstitialTimeLimit);		
+			else if (split[0] == "minplayerscore") ShowInterstitialScoreLimit = ReadNumber(split[1], ShowInterstitialScoreLimit);
+			else if (split[0] == "rewardvideocooldown") rewardVideoCooldownTime = ReadNumber(split[1], rewardVideoCooldownTime);
+			else if (split[0] == "crosspromocooldown") CALVAVEX_CrossPromotion.hoursBetweenCrossPromoBanners = ReadNumber(split[1], CALVAVEX_CrossPromotion.hoursBetweenCrossPromoBanners);
 
 			else if (split[0].EndsWith("interstitialfrequency") )
 			{
@@ -726,7 +735,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 					{
 						if (interstitialProviders[p].Key == split[0])
 						{
-							interstitialProviders[p] = new KeyValuePair<string, int>(split[0], Int32.Parse(split[1]));
+							interstitialProviders[p] = new KeyValuePair<string, int>(split[0], ReadNumber(split[1], interstitialProviders[p].Value));
 							
 							if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Interstitial Provider found - " + interstitialProviders[p].Key +" = " + interstitialProviders[p].Value);
 						}
@@ -744,7 +753,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 					{
 						if (rewardVideoProviders[p].Key == split[0])
 						{
-							rewardVideoProviders[p] = new KeyValuePair<string, int>(split[0], Int32.Parse(split[1]));
+							rewardVideoProviders[p] = new KeyValuePair<string, int>(split[0], ReadNumber(split[1], rewardVideoProviders[p].Value));
 							
 							if(CALVAVEXWrappersCore.LogLevel >= LogLevel.All) Debug.Log("CALVAVEX Ads: Reward Provider found - " + rewardVideoProviders[p].Key +" = " + rewardVideoProviders[p].Value);
 						}
@@ -785,5 +794,18 @@ public class CALVAVEX_Ads : MonoBehaviour
 		// positive weight.
 		if (showAds && autoCacheInterstitials) L_CacheInterstitial();
 
+	}
+
+	// Config numbers are read in the invariant culture; a value that does not read keeps the current one.
+	static int ReadNumber(string text, int current)
+	{
+		int value;
+		return Int32.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : current;
+	}
+
+	static float ReadNumber(string text, float current)
+	{
+		float value;
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : current;
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -167,7 +168,10 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 			timeRemaining = 0;
 			return true;
 		}
-		DateTime lastViewedTime = DateTime.Parse(lastViewed);
+		// The time is read in the invariant culture it is stored in; a text that does not read
+		// gives DateTime.MinValue, long past the cooldown.
+		DateTime lastViewedTime;
+		DateTime.TryParse(lastViewed, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out lastViewedTime);
 		// Example: with 24 hours and a last view 30 hours ago, timeRemaining is -6, so the
 		// cooldown is over.
 		timeRemaining = hoursBetweenCrossPromoBanners - (float)(DateTime.UtcNow - lastViewedTime).TotalHours;
@@ -178,7 +182,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 	{
 		// The time is stored on close, not on open, so the cooldown counts from when the player
 		// dismissed it.
-		PlayerPrefs.SetString("CrossPromoTime", DateTime.UtcNow.ToString());
+		PlayerPrefs.SetString("CrossPromoTime", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
 	}
 	
 	#endregion
@@ -214,9 +218,9 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		{
 			if (CALVAVEXWrappersCore.LogLevel > LogLevel.Warnings)
 				Debug.Log("CALVAVEX Cross Promotion: Aborted early - Cooldown remaining: " + tempCooldownRemaining);
-			// Closing here also stores a new view time, so each aborted attempt starts the
-			// cooldown again.
-			Instance.CloseBanner();
+			// Only a banner still open is closed here, so an aborted attempt keeps the stored view
+			// time and does not start the cooldown again.
+			if (IsBannerOpen) Instance.CloseBanner();
 			return;
 		}
 		
@@ -248,6 +252,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		{
 			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log("CALVAVEX Cross Promotion: Closed - Could not get cross promo image\n" + bannerURL + "\nError: " + imageWWW.error);
+			imageWWW.Dispose();
 			CloseBanner ();
 			yield break;
 		}
@@ -256,11 +261,13 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		{
 			if (CALVAVEXWrappersCore.LogLevel > LogLevel.None)
 				Debug.Log("CALVAVEX Cross Promotion: Closed - Cross promo image corrupted or misssing\n" + bannerURL);
+			imageWWW.Dispose();
 			CloseBanner ();
 			yield break;
 		}
 		
 		bannerTexture = imageWWW.texture;
+		imageWWW.Dispose(); // The request is released once its image is read
 		bannerTexture.wrapMode = TextureWrapMode.Clamp;
 		displayMaterial.mainTexture = bannerTexture;
 		
@@ -303,7 +310,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		Instance.gameObject.SetActive(true);
 		
 		// The game is paused while the banner is shown; DestroyBanner sets timeScale back to 1
-		// after the fade-out.
+		// after the fade-out of an open banner.
 		Time.timeScale = 0;
 		Container.SetActive(true);
 		if (CrossPromotionPanelActive != null)
@@ -321,13 +328,13 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs when the fade-out ends and returns the scene to normal: unpauses, frees the texture and
-	/// hides the panel.
+	/// Runs when the fade-out ends and returns the scene to normal: unpauses if the banner was open
+	/// (and so had paused the game), frees the texture and hides the panel.
 	/// </summary>
 	private static void DestroyBanner()
 	{
+		if (IsBannerOpen) Time.timeScale = 1;
 		IsBannerOpen = false;
-		Time.timeScale = 1;
 		if (Instance != null)
 		{
 			if (Instance.bannerTexture != null)

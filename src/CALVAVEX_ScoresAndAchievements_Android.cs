@@ -165,6 +165,10 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		// The player would like to be manually logged out in the future
 		PlayerPrefs.SetInt("GPG_AutoSignin", 0);
 		
+		// The next sign-in, perhaps as another player, loads the metadata again over the old
+		achievementsLoaded = false;
+		leaderboardsLoaded = false;
+		
 		// Inform the game we have become logged out
 		C_LoggedOut();
     }
@@ -214,9 +218,9 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		// If both achievements and leaderboards are loaded in, login is complete (I'm not sure we're able to get here if load operations complete with failure
 		if (achievementsLoaded && leaderboardsLoaded)
 		{
-			// The failure handler still loads metadata. If this reload completes the pair, a
-			// failure is reported instead of success.
-			C_ConnectionFailed(dataString);
+			// The failure handler still loads metadata. If this reload completes the pair, the
+			// player is signed in with the data loaded, so success is reported.
+			C_ConnectionSuccessful();
 		}
 	}
 	
@@ -227,8 +231,8 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		// Achievements are initialised in both success and failure states (We know this because both functions almost do the same thing, the same applies for leaderboards)
 		// This is a bit counter-intuitive, but because we can't prevent initialisation we will just exit the function so achievements aren't doubled-up
 		if (achievementsLoaded == true)	{	return;	}
-		// The flag is set before reading, so repeat callbacks skip. Nothing here resets it, so a
-		// later sign-in does not reload metadata.
+		// The flag is set before reading, so repeat callbacks skip. The signed-out handler resets
+		// it, so a later sign-in reloads metadata.
 		achievementsLoaded = true;
 		
 		// Layout is based on GPGManager.authenticationSucceededEvent in Prime31 demo code
@@ -240,7 +244,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 			// When we initialise these achievements, maximum steps are assumed to be 0 which means hidden achievements will automatically set
 			// themselves to UNLOCKED when we pass maximum steps of 0. Hacky fix we log here is to see what default state we get from the AchievementMetadata
 			// 0 is unlocked, for whatever reason
-			achievements.Add(allAchievements[i].achievementId, new AchievementData(allAchievements[i].achievementId, allAchievements[i].state == 0, allAchievements[i].state == 2));
+			achievements[allAchievements[i].achievementId] = new AchievementData(allAchievements[i].achievementId, allAchievements[i].state == 0, allAchievements[i].state == 2);
 			if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All)	{	Debug.Log("CALVAVEX Achievements: PGP Login - Achievement Initialised " + allAchievements[i].name + ", unlocked? " + (allAchievements[i].state == 0));	}
 		}
 	}
@@ -259,7 +263,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		
 		for (int i = 0; i < allLeaderboards.Count; i++)
 		{
-			leaderboards.Add(allLeaderboards[i].leaderboardId, new LeaderboardData(allLeaderboards[i].leaderboardId, allLeaderboards[i].order == 1));
+			leaderboards[allLeaderboards[i].leaderboardId] = new LeaderboardData(allLeaderboards[i].leaderboardId, allLeaderboards[i].order == 1);
 			if (CALVAVEXWrappersCore.LogLevel >= LogLevel.All)	{	Debug.Log("CALVAVEX Achievements: PGP Login - Leaderboards Initialised " + allLeaderboards[i].title);	}
 			
 			// One score request is made per board. Each reply arrives through

@@ -15,6 +15,8 @@ public class CALVAVEX_Sharing : MonoBehaviour
 			Instance = CALVAVEXWrappersCore.CreateComponentInstance<CALVAVEX_Sharing_iOS>();
 #elif UNITY_ANDROID
 			Instance = CALVAVEXWrappersCore.CreateComponentInstance<CALVAVEX_Sharing_Android>();
+#else
+			Instance = CALVAVEXWrappersCore.CreateComponentInstance<CALVAVEX_Sharing>(); // No plugin
 #endif
 		}
 		

@@ -191,6 +191,12 @@ public class AdsTests
 	[Fact]
 	public void RewardCooldownCountsMinutesFromTheStoredLastRewardAndRestartsOnAShow()
 	{
+		// A time stored in another culture's format, as an older version on a German phone wrote it.
+		Game.Reset();
+		PlayerPrefs.SetString("CALVAVEX_Ads_lastrewardtime", "13.12.2026 19:16:33");
+		Init(null);
+		Assert.True(CALVAVEX_Ads.IsPastRewardVideoColldown());
+
 		Game.Reset();
 		PlayerPrefs.SetString("CALVAVEX_Ads_lastrewardtime", DateTime.UtcNow.AddMinutes(-10).ToString());
 		Init(null);
@@ -250,16 +256,21 @@ public class AdsTests
 		Host.Run(0.5f);
 		Assert.Equal(new[] { true }, videos);
 
-		Game.Reset();
-		AdMobAndroid.noFill = ChartboostAndroid.noFill = InMobiAndroid.noFill = true;
-		Init(null);
-		List<bool> interstitials = new List<bool>();
-		videos.Clear();
-		CALVAVEX_Ads.CacheInterstitial(interstitials.Add);
-		CALVAVEX_Ads.CacheRewardVideo(videos.Add);
-		Host.Run(0.5f);
-		Assert.Equal(new[] { false }, interstitials);
-		Assert.Equal(new[] { false }, videos);
+		// Every network fails; or the waterfall comes back to the failed one, no other having a weight.
+		foreach (string config in new[] { null, "chartboostinterstitialfrequency: 0\nchartboostrewardfrequency: 0\n" })
+		{
+			Game.Reset();
+			AdMobAndroid.noFill = InMobiAndroid.noFill = true;
+			ChartboostAndroid.noFill = config == null;
+			Init(config);
+			List<bool> interstitials = new List<bool>();
+			videos.Clear();
+			CALVAVEX_Ads.CacheInterstitial(interstitials.Add);
+			CALVAVEX_Ads.CacheRewardVideo(videos.Add);
+			Host.Run(0.5f);
+			Assert.Equal(new[] { false }, interstitials);
+			Assert.Equal(new[] { false }, videos);
+		}
 	}
 
 	[Fact]
@@ -288,6 +299,14 @@ public class AdsTests
 		Assert.Equal(new[] { -1f, -1f, 30f, 24f }, new[] { CALVAVEX_Ads.ShowInterstitialTimeLimit, CALVAVEX_Ads.ShowInterstitialScoreLimit,
 			CALVAVEX_Ads.rewardVideoCooldownTime, CALVAVEX_CrossPromotion.hoursBetweenCrossPromoBanners });
 		Assert.True(CALVAVEX_Ads.IsInterstitialCached());
+
+		// CRLF line ends, a number that does not read and a known key with no colon.
+		Game.Reset();
+		connected = Init("showads: true\r\nwaterfall: true\r\nadfrequency: often\r\nshowads\r\nminplayerscore: 2.5\r\n");
+		Assert.Equal(new[] { true }, connected);
+		Assert.True(CALVAVEX_Ads.CanShowAds && CALVAVEX_Ads.AttemptWaterfallOnAds);
+		Assert.Equal(5, CALVAVEX_Ads.ShowInterstitialFrequency);
+		Assert.Equal(2.5f, CALVAVEX_Ads.ShowInterstitialScoreLimit);
 	}
 
 	[Fact]
@@ -307,9 +326,11 @@ public class AdsTests
 	{
 		string data = Game.Start();
 		Assert.False(CALVAVEX_CrossPromotion.IsBannerOpen);
-		PlayerPrefs.SetString("CrossPromoTime", DateTime.UtcNow.AddHours(-23).ToString());
+		string viewed = DateTime.UtcNow.AddHours(-23).ToString();
+		PlayerPrefs.SetString("CrossPromoTime", viewed);
 		Game.Start(data);
 		Assert.False(CALVAVEX_CrossPromotion.IsBannerOpen);
+		Assert.Equal(viewed, PlayerPrefs.GetString("CrossPromoTime"));
 		PlayerPrefs.SetString("CrossPromoTime", DateTime.UtcNow.AddHours(-25).ToString());
 		Game.Start(data);
 		Assert.True(CALVAVEX_CrossPromotion.IsBannerOpen);

@@ -186,7 +186,7 @@ namespace UnityEngine
 
 	// Loads at once; a coroutine that yields it goes on at the next frame. A file:// path that is
 	// not rooted is taken from the application's folder. Only this machine is reached over http.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public WWW(string url)
 		{
@@ -217,6 +217,7 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return Texture2D.FromPNG(bytes); } }
+		public void Dispose() { bytes = null; }
 	}
 
 	public class Material : Object
