@@ -130,7 +130,7 @@ public class GuiStateBase : IGuiStates {
 			if(countPages > 1) {
 				BoxCollider boxPage = pages[i].AddComponent<BoxCollider>();
 				boxPage.size = new Vector3(screenSize.x, screenSize.y, 64);
-				boxPage.transform.localPosition += Vector3.forward * 64;
+				boxPage.center += Vector3.forward * 64;
 			}
 			UIDragScrollView uiDrag = pages[i].AddComponent<UIDragScrollView>();
 			uiDrag.scrollView = uiPanel.GetComponent<UIScrollView>();

@@ -45,6 +45,7 @@ public class GuiStateEnd : GuiStateBase
 	public override void Init()
 	{
 		base.Init();
+		cmpEmpty = base.cmpEmpty; // The component that runs this state's coroutines, as set by the base
 
 		sprBkg = AddSprite("ui_background_fill");
 		// Lowered by two so the background draws behind the labels and buttons added after it.

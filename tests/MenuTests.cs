@@ -272,6 +272,10 @@ public class MenuTests
 		Assert.Equal("end", State());
 		Assert.Equal(2, Game.Logged("no state 'game'"));
 		Assert.Equal(2, Game.Logged("no state 'colors'"));
+		// Game over's exit coroutine hands over to the game after half a real second.
+		Main.instance.StartCoroutine(((GuiStateEnd)Main.guiManager.stateCurrent).IExit());
+		Host.Run(1);
+		Assert.Equal(3, Game.Logged("no state 'game'"));
 		Game.NoExceptions();
 	}
 }
