@@ -46,7 +46,7 @@ public class GuiStateBase : IGuiStates {
 	}
 	
 	public GameObject AddCustomiseButton(out UISprite sprAlertBkg, out UISprite sprAlertFill) {
-		GameObject goCust = AddCircleButton("ui_buttonSmall", "ui_icon_customise", new UIEventListener.VoidDelegate(OnClickCustomise));
+		GameObject goCust = AddCircleButton("ui_buttonSmall", "ui_icon_customise", OnClickCustomise);
 		sprAlertBkg = AddSprite("ui_alert_bottom"); sprAlertBkg.name += "_bkg";
 		sprAlertBkg.transform.parent = goCust.transform;
 		sprAlertBkg.transform.localPosition = new Vector3 (52,52);
@@ -95,7 +95,7 @@ public class GuiStateBase : IGuiStates {
 		// Items are split into full pages of columns × rows. For example, 10 items at 3 × 2 = 6
 		// per page give 2 pages. With 0 items there are no pages, and Update then skips the page
 		// system.
-		int countPages = Mathf.CeilToInt((float)countItems / (float)countEachPage);
+		int countPages = Mathf.CeilToInt((float)countItems / countEachPage);
 		
 		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 		sprPagesActive = new UISprite[countPages];
@@ -221,7 +221,7 @@ public class GuiStateBase : IGuiStates {
 			txtEarnMore.cachedTransform.parent = btnEarnMore.transform;
 			txtEarnMore.gameObject.AddComponent<CmpCoinAnimator>();
 
-			sprEarnBack = AddCircleButton("ui_buttonLarge", string.Empty, new UIEventListener.VoidDelegate(OnClickEarn)).GetComponent<UISprite>();
+			sprEarnBack = AddCircleButton("ui_buttonLarge", string.Empty, OnClickEarn).GetComponent<UISprite>();
 			sprEarnBack.width = sprEarnBack.height = 220;
 			// Depth -1 keeps the circle behind the count and the "GET MORE" text.
 			sprEarnBack.depth = -1;
@@ -235,9 +235,9 @@ public class GuiStateBase : IGuiStates {
 			getMore.transform.localPosition = Vector3.zero;
 
 			UISprite sprEarnIcon = AddSprite("ui_icon_video");
-			sprEarnIcon.GetComponent<UISprite>().width = 96;
-			sprEarnIcon.GetComponent<UISprite>().height = 96;
-			sprEarnIcon.GetComponent<UISprite>().depth = 1;
+			sprEarnIcon.width = 96;
+			sprEarnIcon.height = 96;
+			sprEarnIcon.depth = 1;
 			sprEarnIcon.cachedTransform.parent = sprEarnBack.cachedTransform;
 			sprEarnIcon.transform.localPosition = Vector3.down * 55;
 		}
@@ -453,12 +453,10 @@ public class GuiStateBase : IGuiStates {
 		return item;
 	}
 	public UISprite AddSprite(string spriteId) {
-		UISprite sprite = NGUI_Helper.AddSprite(gameObject, atlas, spriteId);
-		return sprite;
+		return NGUI_Helper.AddSprite(gameObject, atlas, spriteId);
 	}
 	public UISprite AddSprite(string spriteId, UIAtlas atlas) {
-		UISprite sprite = NGUI_Helper.AddSprite(gameObject, atlas, spriteId);
-		return sprite;
+		return NGUI_Helper.AddSprite(gameObject, atlas, spriteId);
 	}
 	public UILabel AddText(UIFont font, int width = -1, int height = -1) {
 		GameObject goItem = new GameObject ("txt");
@@ -546,15 +544,14 @@ public class GuiStateBase : IGuiStates {
 	
 	public void ArrangeHorizontal(float y, params GameObject[] goTargets) {
 		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
-		float len = goTargets.Length;
-		float space = screenSize.x / len;
+		float space = screenSize.x / goTargets.Length;
 
 		for (int i = 0; i < goTargets.Length; i++) {
 			// Targets get equal slots across the screen width. For example, 3 targets on a 720 px
 			// screen take x = -240, 0 and 240. A null entry keeps its slot empty.
-			float _x = i * space + space * 0.5f - screenSize.x * 0.5f;
+			float x = i * space + space * 0.5f - screenSize.x * 0.5f;
 			if(goTargets[i] != null) {
-				goTargets[i].transform.localPosition = new Vector3(_x, y, 0);
+				goTargets[i].transform.localPosition = new Vector3(x, y, 0);
 			}
 		}
 	}
@@ -613,7 +610,7 @@ public class GuiStateBase : IGuiStates {
 	public void WiggleScale(UIWidget widget, float scale) {
 		widget.transform.localScale = Vector3.one * scale;
 		// The widget starts at the given scale and bounces back to 1 over 0.3 s.
-		DG.Tweening.ShortcutExtensions.DOScale(widget.transform, Vector3.one, 0.3f).SetEase (Ease.OutBounce);
+		widget.transform.DOScale(Vector3.one, 0.3f).SetEase (Ease.OutBounce);
 	}
 	protected void SetBackButtonFunctionallity(UIEventListener.VoidDelegate backBtn) {
 		backButtonFunction = backBtn;

@@ -9,8 +9,6 @@ using System.Collections.Generic;
 /// </summary>
 public class GuiStateEnd : GuiStateBase
 {
-	private CmpEmpty cmpEmpty;
-
 	private GameObject btnReplay;
 	private GameObject btnShare;
 	private GameObject btnGameCenter;
@@ -45,7 +43,6 @@ public class GuiStateEnd : GuiStateBase
 	public override void Init()
 	{
 		base.Init();
-		cmpEmpty = base.cmpEmpty; // The component that runs this state's coroutines, as set by the base
 
 		sprBkg = AddSprite("ui_background_fill");
 		// Lowered by two so the background draws behind the labels and buttons added after it.
@@ -184,12 +181,12 @@ public class GuiStateEnd : GuiStateBase
 
 		Sfx.PlayMusic("musicEnd", false, true);
 
-		ArrangeHorizontal(Config.ui_pos_bottom, new GameObject[] { btnHome.gameObject, btnShare.gameObject, btnGameCenter.gameObject, btnCustomise.gameObject });
+		ArrangeHorizontal(Config.ui_pos_bottom, btnHome, btnShare, btnGameCenter, btnCustomise);
 		// Positions shift by the ad space height so the replay button, earn-more button and score
 		// stay clear of the ad area; with no ad space they use the fixed offsets.
 		btnReplay.transform.localPosition = Vector3.up * (-(208f - sprAdSpace.height));
-		btnEarnMore.transform.localPosition = Vector3.up * -(-(142f) - sprAdSpace.height * 0.7f);
-		txtTitleScore.transform.localPosition = Vector3.up * -(-440f - sprAdSpace.height * 0.4f);
+		btnEarnMore.transform.localPosition = Vector3.up * (142f + sprAdSpace.height * 0.7f);
+		txtTitleScore.transform.localPosition = Vector3.up * (440f + sprAdSpace.height * 0.4f);
 
 		// Any score other than one resets the streak; the achievement unlocks only on the third
 		// one-point run in a row, not on later ones.
@@ -215,11 +212,11 @@ public class GuiStateEnd : GuiStateBase
 		CheckEarnVisible();
 
 
-		Vector2 UIRootSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
+		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 		// Sized 32 units past the screen so edges stay covered after rounding the float screen
 		// size down to int.
-		sprBkg.width = (int)UIRootSize.x + 32;
-		sprBkg.height = (int)UIRootSize.y + 32;
+		sprBkg.width = (int)screenSize.x + 32;
+		sprBkg.height = (int)screenSize.y + 32;
 		sprBkg.color = Config.color_background;
 		sprBkg.alpha = 0f;
 
@@ -236,17 +233,17 @@ public class GuiStateEnd : GuiStateBase
 		// Reset to zero so the count-up starts from nothing each visit. Scores up to 10 count in
 		// 0.25 s, larger ones in 1 s.
 		tweenScoreText = 0;
-		DOTween.To(() => tweenScoreText, x => tweenScoreText = x, (float)Statistics.scoreCurrent, (Statistics.scoreCurrent <= 10) ? 0.25f : 1f)
+		DOTween.To(() => tweenScoreText, x => tweenScoreText = x, Statistics.scoreCurrent, (Statistics.scoreCurrent <= 10) ? 0.25f : 1f)
 			.SetUpdate(true);
 
 		// Total starts at its value before this run and rolls up by the current score, e.g. total
 		// 150 and score 12 counts from 138 to 150.
 		tweenScoreTotalText = Statistics.scoreTotal - Statistics.scoreCurrent;
 
-		DOTween.To(() => tweenScoreTotalText, x => tweenScoreTotalText = x, (float)Statistics.scoreTotal, (Statistics.scoreCurrent <= 10) ? 0.25f : 1f)
+		DOTween.To(() => tweenScoreTotalText, x => tweenScoreTotalText = x, Statistics.scoreTotal, (Statistics.scoreCurrent <= 10) ? 0.25f : 1f)
 			.SetUpdate(true);
 
-		DB.tracking.visit_screen_gameover.Track(new string[] { Statistics.scoreCurrent.ToString(), Statistics.pickupsCurrent.ToString() });
+		DB.tracking.visit_screen_gameover.Track(Statistics.scoreCurrent.ToString(), Statistics.pickupsCurrent.ToString());
 
 		
 		// A full collection and asset unload run here, while the screen is static, rather than

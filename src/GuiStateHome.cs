@@ -163,11 +163,11 @@ public class GuiStateHome : GuiStateBase
 		DB.tracking.visit_screen_home.Track();
 
 		if( !Config.removeAdsPurchased ) {
-			btnAds.gameObject.SetActive(true);
-			ArrangeHorizontal(Config.ui_pos_bottom, btnSettings.gameObject, btnAds.gameObject, btnGameCenter.gameObject, btnCustomise.gameObject);
+			btnAds.SetActive(true);
+			ArrangeHorizontal(Config.ui_pos_bottom, btnSettings, btnAds, btnGameCenter, btnCustomise);
 		} else {
-			btnAds.gameObject.SetActive(false);
-			ArrangeHorizontal(Config.ui_pos_bottom, btnSettings.gameObject, btnGameCenter.gameObject, btnCustomise.gameObject);
+			btnAds.SetActive(false);
+			ArrangeHorizontal(Config.ui_pos_bottom, btnSettings, btnGameCenter, btnCustomise);
 		}
 		
 		// The start button is centered between y=100 and the top of the bottom button row. For
@@ -177,7 +177,7 @@ public class GuiStateHome : GuiStateBase
 		UISprite sprStart = btnStart.GetComponent<UISprite>();
 		// The button shrinks to 340 while ads are shown so it still fits above the banner space.
 		// Without ads it is 400.
-		int size = Config.showAds ? 340 : 400; btnStart.GetComponent<UISprite>().height = size; sprStart.width = size;
+		int size = Config.showAds ? 340 : 400; sprStart.height = size; sprStart.width = size;
 		
 		EnterCustomiseButton( sprCustomiseAlertBkg, sprCustomiseAlertFill );
 		

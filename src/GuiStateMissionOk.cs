@@ -85,7 +85,7 @@ public class GuiStateMissionOk : GuiStateBase
 		boxCol.center = Vector3.zero;
 	}
 	
-	DG.Tweening.Tween buttonTween;
+	Tween buttonTween;
 	
 	void OnClickSkip( GameObject go )
 	{

@@ -36,8 +36,7 @@ public class UiTweenUpScore
 				// The start is re-projected every step, so the sprite follows its world point if
 				// the camera moves.
 				var posCurrent = NGUI_Helper.GetWorldPosViaWorldCamToGuiCam(uiRoot, Camera.main, posWorld);
-				var posTarget = posLocalTarget;
-				sprite.transform.localPosition = posCurrent + (posTarget - posCurrent) * value;
+				sprite.transform.localPosition = posCurrent + (posLocalTarget - posCurrent) * value;
 				sprite.transform.localScale = Vector3.one * 0.7f;
 
 
