@@ -430,7 +430,7 @@ public class CALVAVEX_Ads : MonoBehaviour
 			if (providers[i].Value != 0) // If this is a usable network get it
 			{
 				currentProvider = i;
-				return;;
+				return;
 			}
 		}
 		// Unless we found nothing....

@@ -273,7 +273,7 @@ public class CALVAVEX_CrossPromotion : MonoBehaviour
 		
 		// The image is fitted to 95% of the screen height; if it is too wide, it is scaled down to
 		// 95% of the width, keeping its aspect ratio.
-		float ratio = (float)bannerTexture.width / (float)bannerTexture.height;
+		float ratio = (float)bannerTexture.width / bannerTexture.height;
 		bannerHeight = Screen.height * 0.95f;
 		bannerWidth = bannerHeight * ratio;
 		

@@ -33,7 +33,7 @@ public class CALVAVEX_IAP : MonoBehaviour
 	
 	#endregion
 	
-	#region Static Static Methods
+	#region Static Fields
 
 	protected static CALVAVEX_IAP Instance;
 	protected static Dictionary<string, bool> purchases;

@@ -111,7 +111,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 	
 	protected override void L_SubmitScore(string leaderboard, int newScore)
 	{
-		Prime31.PlayGameServices.submitScore(leaderboard, (long)newScore, string.Empty);
+		Prime31.PlayGameServices.submitScore(leaderboard, newScore, string.Empty);
 	}
 	
 	
@@ -165,7 +165,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		// The player would like to be manually logged out in the future
 		PlayerPrefs.SetInt("GPG_AutoSignin", 0);
 		
-		// The next sign-in, perhaps as another player, loads the metadata again over the old
+		// The next sign-in, perhaps as another player, loads the metadata again over the old data
 		achievementsLoaded = false;
 		leaderboardsLoaded = false;
 		
